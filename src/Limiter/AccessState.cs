@@ -10,6 +10,7 @@ namespace ValvoZa.Mind.Limiter
 		/// </summary>
 		Start,
 		Wait,
-		Finish
+		Finish,
+		Success
 	}
 }
