@@ -6,8 +6,9 @@ namespace ValvoZa.Mind.Conditions
 		public string Operator { get; set; }
 
 		/// <summary>
-		/// Lower Order binds tighter, so "*" and "/" bind before "+" and "-". Distinct values per
-		/// operator mean each gets its own sweep, e.g. "a / b * c" is a / (b * c).
+		/// Lower Order binds tighter, so "*" and "/" bind before "+" and "-". Operators of one
+		/// precedence share an Order, so one sweep takes them left to right, e.g. "a / b * c" is
+		/// (a / b) * c.
 		/// </summary>
 		public override int Order
 		{
@@ -16,9 +17,9 @@ namespace ValvoZa.Mind.Conditions
 				switch (this.Operator)
 				{
 					case "+": return 41;
-					case "-": return 42;
+					case "-": return 41;
 					case "*": return 31;
-					case "/": return 32;
+					case "/": return 31;
 					default: return 50;
 				}
 			}
