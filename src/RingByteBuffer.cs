@@ -34,12 +34,13 @@ namespace ValvoZa.Mind {
 		}
 
 		public void AddAll(byte[] a) {
-			this.Set(this.startIndex, a);
+			this.Set(this.numElements, a);
 			this.numElements += a.Length;
-			if (this.numElements > this.array.Length)
+			// As with Add, the oldest bytes that were overwritten are dropped.
+			if (this.numElements > this.array.Length) {
+				this.startIndex = (this.startIndex + this.numElements - this.array.Length) % this.array.Length;
 				this.numElements = this.array.Length;
-
-			this.startIndex = (this.startIndex + a.Length) % this.array.Length;
+			}
 		}
 
 		/// <summary>
@@ -64,14 +65,14 @@ namespace ValvoZa.Mind {
 				count = this.array.Length;
 
 			if (b.startIndex + count < b.array.Length)
-				this.Set(this.startIndex, b.array, b.startIndex, count);
+				this.Set(0, b.array, b.startIndex, count);
 			else {
 				int n1 = b.array.Length - b.startIndex;
-				this.Set(this.startIndex, b.array, b.startIndex, n1);
+				this.Set(0, b.array, b.startIndex, n1);
 
 				int n2 = count - n1;
 				if (n2 > 0)
-					this.Set(this.startIndex, b.array, 0, n2);
+					this.Set(n1, b.array, 0, n2);
 			}
 
 			this.numElements = count;
@@ -144,14 +145,14 @@ namespace ValvoZa.Mind {
 			if (numBytesToRemove > 0)
 				this.RemoveFirst(numBytesToRemove);
 
-			int writeIndex = this.startIndex + this.numElements;
+			int writeIndex = (this.startIndex + this.numElements) % this.array.Length;
 			int endIndex = writeIndex + numBytesToRead;
 			int numBytes;
 			if (endIndex < this.array.Length)
 				numBytes = Functions.ReadFully(input, this.array, writeIndex, numBytesToRead);
 			else {
 				endIndex = endIndex % this.array.Length;
-				numBytesToRead = this.array.Length - (this.startIndex + this.numElements);
+				numBytesToRead = this.array.Length - writeIndex;
 				numBytes = Functions.ReadFully(input, this.array, writeIndex, numBytesToRead);
 				if (endIndex > 0)
 					numBytes += Functions.ReadFully(input, this.array, 0, endIndex);
