@@ -25,6 +25,8 @@ namespace ValvoZa.Mind.Web {
         }
 
         public void BeginArray() {
+            if (lastNeedsSeperator)
+                writer.Write(",");
             writer.Write("[");
             // Nothing has been written inside a new container yet, so the first item gets no
             // leading comma.
@@ -82,6 +84,8 @@ namespace ValvoZa.Mind.Web {
             // The key is written raw without escaping; quotes or backslashes in it would produce
             // invalid JSON.
             writer.Write("\"" + key + "\":");
+            // The value that follows the name takes no comma of its own.
+            lastNeedsSeperator = false;
         }
 
         public void WritePropertyNull(string key) {
