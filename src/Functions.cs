@@ -33,9 +33,10 @@ namespace ValvoZa.Mind
 		private static bool IsNumber(object o, out double d)
 		{
 			d = Double.NaN;
-			if (o == null || o is bool)
+			if (o == null)
 				return false;
-			if (o is IConvertible && !(o is string) && !(o is char) && !(o is DateTime))
+			var code = Convert.GetTypeCode(o);
+			if (code >= TypeCode.SByte && code <= TypeCode.Decimal)
 			{
 				d = Convert.ToDouble(o, CultureInfo.InvariantCulture);
 				return true;
