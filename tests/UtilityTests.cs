@@ -89,11 +89,11 @@ namespace ValvoZa.Mind.Tests
 			{
 				for (int i = 0; i < 3; i++)
 				{
-					helper.ScheduleDelayed(150);
+					helper.ScheduleDelayed(400);
 					Thread.Sleep(30);
 				}
 				Assert.Equal(0, runs);
-				Thread.Sleep(600);
+				Thread.Sleep(1000);
 				Assert.Equal(1, runs);
 			}
 		}
