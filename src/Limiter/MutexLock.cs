@@ -20,7 +20,13 @@ namespace ValvoZa.Mind.Limiter
 			this.mutex = new Mutex(false, name);
 		}
 
-		public bool IsAcquired { get; private set; }
+		/// <summary>
+		/// True while a holder thread of this lock has the mutex.
+		/// </summary>
+		public bool IsAcquired
+		{
+			get { lock (this.oLock) return this.holder != null; }
+		}
 
 		/// <summary>
 		/// Takes the mutex without waiting. True while this lock holds it, false when another
@@ -59,7 +65,6 @@ namespace ValvoZa.Mind.Limiter
 					this.release = release;
 				}
 				else release.Close();
-				this.IsAcquired = acquired;
 				return acquired;
 			}
 		}
@@ -74,7 +79,6 @@ namespace ValvoZa.Mind.Limiter
 				this.holder.Join();
 				this.release.Close();
 				this.holder = null;
-				this.IsAcquired = false;
 			}
 		}
 
