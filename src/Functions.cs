@@ -23,11 +23,6 @@ namespace ValvoZa.Mind
 		#region Values
 
 		/// <summary>
-		/// Same pattern as the condition parser's numbers: either '.' or ',' separates decimals.
-		/// </summary>
-		private static readonly Regex rNumber = new Regex("^[-+]?[0-9]*[.,]?[0-9]+$");
-
-		/// <summary>
 		/// Numbers of any numeric type and numeric text give their value.
 		/// </summary>
 		private static bool IsNumber(object o, out double d)
@@ -42,7 +37,8 @@ namespace ValvoZa.Mind
 				return true;
 			}
 			var s = o.ToString().Trim();
-			if (!rNumber.IsMatch(s))
+			// Numeric text is what the condition parser reads as a number: "-1,5", ".5".
+			if (!Conditions.ConditionParser.rNumber.IsMatch(s))
 				return false;
 			d = StringToDouble(s);
 			return true;

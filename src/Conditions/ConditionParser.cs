@@ -16,7 +16,7 @@ namespace ValvoZa.Mind.Conditions
 		/// Accepts an optional sign and either '.' or ',' as decimal separator, e.g. "-1,5" or
 		/// ".5", but not "5." because at least one digit must follow the separator.
 		/// </summary>
-		private static readonly Regex rNumber = new Regex("^[-+]?[0-9]*[.,]?[0-9]+$");
+		internal static readonly Regex rNumber = new Regex("^[-+]?[0-9]*[.,]?[0-9]+$");
 
 		/// <summary>
 		/// Helper method converting two-character tokens into one token (e.g. '=' followed by '=' into '==', or 'IS' followed by 'NOT' followed by 'NULL' into 'IS NOT NULL')
