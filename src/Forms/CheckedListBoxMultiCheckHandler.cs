@@ -91,12 +91,12 @@ namespace ValvoZa.Mind.Forms
 				Int32 curIndex		= e.Index;
 
 				Int32 start, end;
-				// Both ends are excluded, since the clicked item gets its new state from the event
-				// itself.
+				// The anchor is filled; the clicked item is left out, since it gets its new state
+				// from the event itself.
 				if (curIndex < this.lastIndex)
 				{
 					// E.g. anchor 2, click 6 fills 2 to 5; click 1 with anchor 5 fills 2 to 5.
-					start			= Math.Min(this.chk.Items.Count - 1, this.lastIndex + 1);
+					start			= Math.Min(this.chk.Items.Count, this.lastIndex + 1);
 					end				= curIndex + 1;
 				}
 				else if (curIndex > this.lastIndex)
