@@ -69,7 +69,11 @@ namespace ValvoZa.Mind
 				SendMessage(button.Handle, BCM_SETSHIELD, IntPtr.Zero, new IntPtr(show ? 1 : 0));
 			}
 			else
+			{
+				button.ImageAlign = ContentAlignment.MiddleLeft;
+				button.TextImageRelation = TextImageRelation.ImageBeforeText;
 				button.Image = show ? SystemIcons.Shield.ToBitmap() : null;
+			}
 		}
 	}
 }
