@@ -72,7 +72,7 @@ namespace ValvoZa.Mind
 			{
 				button.ImageAlign = ContentAlignment.MiddleLeft;
 				button.TextImageRelation = TextImageRelation.ImageBeforeText;
-				button.Image = show ? SystemIcons.Shield.ToBitmap() : null;
+				button.Image = show ? new Bitmap(SystemIcons.Shield.ToBitmap(), SystemInformation.SmallIconSize) : null;
 			}
 		}
 	}
