@@ -233,6 +233,8 @@ namespace ValvoZa.Mind.Conditions
 		static IEnumerable<Term> ParseSubCondition(List<string> tokens, int startToken, int endToken, bool bUseUpperCaseVariables)
 		{
 			List<Term> resultTokens = new List<Term>(tokens.Count);
+			// Signs that follow a comma, e.g. "COALESCE(a, -1)"; the comma itself leaves no term.
+			HashSet<Term> signsAfterComma = new HashSet<Term>();
 
 			for (int t = startToken; t <= endToken; t++)
 			{
@@ -422,6 +424,7 @@ namespace ValvoZa.Mind.Conditions
 					else if (upperToken == "+" || upperToken == "-" || upperToken == "*" || upperToken == "/")
 					{
 						resultTokens.Add(new ArithmeticOperator { Operator = upperToken });
+						if (t > startToken && tokens[t - 1] == ",") signsAfterComma.Add(resultTokens.Last());
 					}
 
 					else if (upperToken == "||")
@@ -542,6 +545,27 @@ namespace ValvoZa.Mind.Conditions
 				}
 			}
 
+			// A sign that follows a comma or an operator still waiting for its operands, e.g.
+			// "a * -b" or "a > -b", takes its operand before the sweeps below; right to left, so
+			// "a - -b" works.
+			for (int i = resultTokens.Count - 1; i >= 0; i--)
+			{
+				int operandPrevious = PreviousElement(resultTokens, i);
+				if (resultTokens[i] is ArithmeticOperator sign && (sign.Operator == "+" || sign.Operator == "-")
+					&& sign.Argument1 == null && (signsAfterComma.Contains(sign) || operandPrevious >= 0
+					&& (resultTokens[operandPrevious] is BinaryOperator pb && pb.Argument1 == null
+						|| resultTokens[operandPrevious] is UnaryOperator pu && pu.IsPrefix && pu.Argument == null)))
+				{
+					int operandNext = NextElement(resultTokens, i);
+					if (operandNext > 0)
+					{
+						sign.Argument1 = new Literal(0);
+						sign.Argument2 = resultTokens[operandNext];
+						resultTokens[operandNext] = null;
+					}
+				}
+			}
+
 			// Each distinct Order is processed in a separate sweep, e.g. "*" (31) before "+" (41)
 			// before "=" (71) before AND (111) before OR (121).
 			List<int> orders_of_operators = new List<int>(resultTokens.OfType<IOperator>().Select(t => t.Order).Distinct());
@@ -641,9 +665,10 @@ namespace ValvoZa.Mind.Conditions
 						}
 					}
 
-					// Checks the term from before replacement, so a function with the wrong number
-					// of arguments is rejected even when it could be folded.
-					if (resultToken is IValidatableOperator match && !match.CheckValid())
+					// Checks the term from before replacement and the terms it took as operands, so a
+					// function with the wrong number of arguments is rejected even when it could be
+					// folded or stands inside another operator.
+					if (resultToken.SubTerms.Prepend(resultToken).OfType<IValidatableOperator>().FirstOrDefault(o => !o.CheckValid()) is IValidatableOperator match)
 					{
 						throw new ParserException($"Error parsing operator: {match}");
 					}

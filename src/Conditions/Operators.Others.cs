@@ -94,10 +94,10 @@ namespace ValvoZa.Mind.Conditions
 	public class LikeOperator : BinaryOperator
 	{
 		/// <summary>
-		/// LIKE (21) binds tighter than arithmetic, so "a LIKE b || c" takes b alone as the
-		/// pattern.
+		/// LIKE (71) binds as loosely as "=", after arithmetic and "||" (49), so "a LIKE b || c"
+		/// takes b || c as the pattern.
 		/// </summary>
-		public override int Order => 21;
+		public override int Order => 71;
 
 		public override void Solve()
 		{
