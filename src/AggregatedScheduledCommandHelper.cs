@@ -29,8 +29,12 @@ namespace ValvoZa.Mind
             this.uiTimer = uiTimer;
 
             this.uiTimer.Enabled = false;
-            this.uiTimer.Tick +=
-                (sender, e) => { RunAction(); };
+            this.uiTimer.Tick += UiTimer_Tick;
+        }
+
+        private void UiTimer_Tick(object sender, EventArgs e)
+        {
+            RunAction();
         }
 
         public void ScheduleDelayed(int delayMillis)
@@ -101,8 +105,10 @@ namespace ValvoZa.Mind
                     }
                     if (uiTimer != null)
                     {
-                        // The Forms timer came from the caller, so it is only released here, not
-                        // disposed.
+                        // The Forms timer came from the caller, so it is only stopped and unhooked
+                        // here, not disposed.
+                        uiTimer.Stop();
+                        uiTimer.Tick -= UiTimer_Tick;
                         uiTimer = null;
                     }
                 }

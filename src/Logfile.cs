@@ -77,8 +77,11 @@ namespace ValvoZa.Mind {
 		}
 
 		public void Open(string sFile) {
-			lock (this)
+			lock (this) {
+				// A file that is still open is closed first.
+				this.Close();
 				this.tw = new StreamWriter(sFile);
+			}
 		}
 
 		public void Close() {
@@ -175,9 +178,11 @@ namespace ValvoZa.Mind {
 
 		private void Dispose(bool bDisposing) {
 			if (bDisposing) {
-				if (this.tw != null) {
-					this.tw.Dispose();
-					this.tw = null;
+				lock (this) {
+					if (this.tw != null) {
+						this.tw.Dispose();
+						this.tw = null;
+					}
 				}
 			}
 		}
@@ -187,8 +192,10 @@ namespace ValvoZa.Mind {
 		#region IEnumerable Members
 
 		public IEnumerator<LogEntry> GetEnumerator() {
-			// The enumerator iterates the live list without the lock.
-			return this.lLog.GetEnumerator();
+			// The enumerator iterates a copy taken under the lock, so lines written meanwhile
+			// don't disturb it.
+			lock (this)
+				return this.lLog.ToList().GetEnumerator();
 		}
 
 		#endregion
@@ -196,7 +203,7 @@ namespace ValvoZa.Mind {
 		#region IEnumerable Members
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
-			return this.lLog.GetEnumerator();
+			return this.GetEnumerator();
 		}
 
 		#endregion

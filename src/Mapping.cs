@@ -65,7 +65,10 @@ namespace ValvoZa.Mind {
 		}
 
 		public void Add(T key, U value) {
-			// Add throws on a duplicate key or a duplicate value, so the mapping stays one-to-one.
+			// Add throws on a duplicate key or a duplicate value, before anything is written, so the
+			// mapping stays one-to-one.
+			if (this.dReverse.ContainsKey(value))
+				throw new ArgumentException("The value is already mapped.", "value");
 			this.dForward.Add(key, value);
 			this.dReverse.Add(value, key);
 		}
@@ -97,13 +100,17 @@ namespace ValvoZa.Mind {
 		public U this[T key] {
 			get { return this.dForward[key]; }
 			set {
+				// A value that is already mapped from another key is refused before anything is
+				// written.
+				T t;
+				if (this.dReverse.TryGetValue(value, out t) && !this.dForward.Comparer.Equals(t, key))
+					throw new ArgumentException("The value is already mapped.", "value");
+
 				U u;
 				if (this.dForward.TryGetValue(key, out u))
 					this.dReverse.Remove(u);
 
 				this.dForward[key] = value;
-				// Add throws when the new value is already mapped from another key, after the
-				// forward entry has already been written.
 				this.dReverse.Add(value, key);
 			}
 		}
@@ -115,6 +122,10 @@ namespace ValvoZa.Mind {
 		public T this[U key] {
 			get { return this.dReverse[key]; }
 			set {
+				U u;
+				if (this.dForward.TryGetValue(value, out u) && !this.dReverse.Comparer.Equals(u, key))
+					throw new ArgumentException("The key is already mapped.", "value");
+
 				T t;
 				if (this.dReverse.TryGetValue(key, out t))
 					this.dForward.Remove(t);
@@ -127,6 +138,8 @@ namespace ValvoZa.Mind {
 		#region ICollection Members
 
 		public void Add(KeyValuePair<T, U> item) {
+			if (this.dReverse.ContainsKey(item.Value))
+				throw new ArgumentException("The value is already mapped.", "item");
 			this.dForward.Add(item.Key, item.Value);
 			this.dReverse.Add(item.Value, item.Key);
 		}
@@ -153,8 +166,9 @@ namespace ValvoZa.Mind {
 		}
 
 		public bool Remove(KeyValuePair<T, U> item) {
-			// Removes by value and by key separately, without checking that the two belong
-			// together.
+			// Only a pair that is mapped is removed, from both sides.
+			if (!this.Contains(item))
+				return false;
 			this.dReverse.Remove(item.Value);
 			return this.dForward.Remove(item.Key);
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -17,6 +18,7 @@ namespace ValvoZa.Mind.Tests
 		{
 			var file = Path.GetTempFileName();
 			var opened = Path.GetTempFileName();
+			var reopened = Path.GetTempFileName();
 			try
 			{
 				using (var log = new Logfile("Head"))
@@ -29,6 +31,14 @@ namespace ValvoZa.Mind.Tests
 					Assert.Equal(1, log.NumberOfErrors);
 					Assert.True(log.HasErrors);
 					log.WriteToFile(file);
+
+					// Opening the file again closes the first writer; listing the log while lines are
+					// written goes on over the lines it started with.
+					log.Open(reopened);
+					log.Open(reopened);
+					foreach (var entry in log)
+						log.WriteLine("again");
+					Assert.Equal(10, log.Count());
 				}
 				Assert.Equal(new[] { "Head", "", "line", "====", "failed why" }, File.ReadAllLines(file));
 				Assert.Equal(new[] { "line", "====", "failed why" }, File.ReadAllLines(opened));
@@ -37,6 +47,7 @@ namespace ValvoZa.Mind.Tests
 			{
 				File.Delete(file);
 				File.Delete(opened);
+				File.Delete(reopened);
 			}
 		}
 
@@ -54,6 +65,16 @@ namespace ValvoZa.Mind.Tests
 			Assert.True(m.Remove(1));
 			Assert.Equal(0, m.MapValue("one"));
 			Assert.Throws<ArgumentException>(() => m.Add(3, "two"));
+			Assert.False(m.ContainsKey(3));
+
+			// A refused change leaves both directions as they were.
+			m.Add(4, "four");
+			Assert.Throws<ArgumentException>(() => m[4] = "two");
+			Assert.Throws<ArgumentException>(() => m["four"] = 2);
+			Assert.Equal("four", m.MapKey(4));
+			Assert.Equal(4, m.MapValue("four"));
+			Assert.Equal("two", m.MapKey(2));
+			Assert.Equal(2, m.MapValue("two"));
 		}
 
 		[Fact]
@@ -94,6 +115,21 @@ namespace ValvoZa.Mind.Tests
 				}
 				Assert.Equal(0, runs);
 				Thread.Sleep(1000);
+				Assert.Equal(1, runs);
+			}
+
+			// Disposed while the caller's Forms timer is running, the command does not run.
+			using (var uiTimer = new System.Windows.Forms.Timer())
+			{
+				var helper = new AggregatedScheduledCommandHelper(uiTimer, () => runs++);
+				helper.ScheduleDelayed(10);
+				helper.Dispose();
+				var watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 300)
+				{
+					Application.DoEvents();
+					Thread.Sleep(10);
+				}
 				Assert.Equal(1, runs);
 			}
 		}
