@@ -99,11 +99,13 @@ namespace ValvoZa.Mind {
 			this.Detach();
 
 			this.lv = lv;
-			// Attaching null throws here, because the handlers are hooked without a null check.
-			this.lv.Disposed += this.lv_Disposed;
-			this.lv.ColumnClick += this.Lv_ColumnClick;
+			// Attaching null only detaches.
+			if (this.lv != null) {
+				this.lv.Disposed += this.lv_Disposed;
+				this.lv.ColumnClick += this.Lv_ColumnClick;
 
-			this.GetOrCreateListViewSorter();
+				this.GetOrCreateListViewSorter();
+			}
 		}
 
 		private ListViewSorter GetOrCreateListViewSorter() {
@@ -154,6 +156,7 @@ namespace ValvoZa.Mind {
 				this.Detach();
 				GC.SuppressFinalize(this);
 			}
+			base.Dispose(disposing);
 		}
 	}
 }

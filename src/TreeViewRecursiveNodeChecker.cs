@@ -55,12 +55,14 @@ namespace ValvoZa.Mind {
         /// </summary>
         /// <param name="tv">The target <see cref="TreeView"/>.</param>
         public void Attach(TreeView tv) {
-            // Any previous tree is unhooked first; passing null throws when the handler is hooked.
+            // Any previous tree is unhooked first; passing null only unhooks.
             Detach();
 
             this.tv = tv;
-            this.tv.Disposed += tv_Disposed;
-            this.tv.AfterCheck += tv_AfterCheck;
+            if (this.tv != null) {
+                this.tv.Disposed += tv_Disposed;
+                this.tv.AfterCheck += tv_AfterCheck;
+            }
         }
 
         /// <summary>
@@ -84,6 +86,7 @@ namespace ValvoZa.Mind {
                 tv = null;
                 GC.SuppressFinalize(this);
             }
+            base.Dispose(disposing);
         }
 
         void tv_AfterCheck(object sender, TreeViewEventArgs e) {

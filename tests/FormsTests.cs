@@ -90,6 +90,10 @@ namespace ValvoZa.Mind.Tests
 				Assert.Equal(new[] { "f9", "f10", "f100" }, Texts(lv));
 				Raise(lv, "OnColumnClick", new ColumnClickEventArgs(1));
 				Assert.Equal(new[] { "f100", "f10", "f9" }, Texts(lv));
+
+				handler.ListView = null;
+				Raise(lv, "OnColumnClick", new ColumnClickEventArgs(1));
+				Assert.Equal(new[] { "f100", "f10", "f9" }, Texts(lv));
 			}
 		}
 
@@ -113,6 +117,22 @@ namespace ValvoZa.Mind.Tests
 				leaf.Checked = true;
 				leaf.Checked = false;
 				Assert.False(root.Checked || child.Checked);
+
+				checker.TreeView = null;
+				root.Checked = true;
+				Assert.False(child.Checked);
+			}
+		}
+
+		[Fact]
+		public void CheckedListBoxMultiCheckHandlerChecksOnClickUntilDetached()
+		{
+			var clb = new CheckedListBox();
+			using (var handler = new CheckedListBoxMultiCheckHandler { CheckedListBox = clb })
+			{
+				Assert.True(clb.CheckOnClick);
+				handler.CheckedListBox = null;
+				Assert.Null(handler.CheckedListBox);
 			}
 		}
 

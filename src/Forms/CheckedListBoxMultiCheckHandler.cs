@@ -42,11 +42,15 @@ namespace ValvoZa.Mind.Forms
 			this.Detach();
 
 			this.chk					= chk;
-			this.chk.Disposed			+= this.chk_Disposed;
-			this.chk.ItemCheck			+= this.chk_ItemCheck;
-			this.chk.SelectedIndexChanged += this.chk_SelectedIndexChanged;
-			// Items toggle on a single click, so Shift+click raises ItemCheck directly.
-			this.chk.CheckOnClick		= true;
+			// Null only detaches.
+			if (this.chk != null)
+			{
+				this.chk.Disposed			+= this.chk_Disposed;
+				this.chk.ItemCheck			+= this.chk_ItemCheck;
+				this.chk.SelectedIndexChanged += this.chk_SelectedIndexChanged;
+				// Items toggle on a single click, so Shift+click raises ItemCheck directly.
+				this.chk.CheckOnClick		= true;
+			}
 		}
 
 		public void Detach()
@@ -72,6 +76,7 @@ namespace ValvoZa.Mind.Forms
 				this.Detach();
 				GC.SuppressFinalize(this);
 			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>

@@ -101,6 +101,7 @@ namespace ValvoZa.Mind.Forms
 				this.Detach();
 				GC.SuppressFinalize(this);
 			}
+			base.Dispose(disposing);
 		}
 
 		void tv_Disposed(object sender, EventArgs e)

@@ -119,6 +119,7 @@ namespace ValvoZa.Mind.Forms
 				}
 				GC.SuppressFinalize(this);
 			}
+			base.Dispose(disposing);
 		}
 		
 		/// <summary>
