@@ -223,12 +223,14 @@ namespace ValvoZa.Mind.Tests
 		{
 			var missing = Path.Combine(Path.GetTempPath(), "no-such-license.xml");
 			var unsigned = Path.GetTempFileName();
+			var corrupt = Path.GetTempFileName();
 			var typed = Path.Combine(Path.GetTempPath(), "typed-license.xml");
 			var before = ModuleConfiguration.GetLicenseFilesForUser();
 			try
 			{
 				File.WriteAllText(unsigned, "<LicenseFile><LicenseId>X</LicenseId></LicenseFile>");
-				ModuleConfiguration.SetLicenseFiles(new[] { missing, unsigned }, null);
+				File.WriteAllText(corrupt, "not a licence");
+				ModuleConfiguration.SetLicenseFiles(new[] { missing, unsigned, corrupt }, null);
 				using (var form = new ConfigureLicenseForm())
 				{
 					form.Show();
@@ -236,6 +238,7 @@ namespace ValvoZa.Mind.Tests
 					var items = lstUser.Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.ImageIndex);
 					Assert.Equal(0, items[missing]);
 					Assert.Equal(1, items[unsigned]);
+					Assert.Equal(1, items[corrupt]);
 
 					var txtPath = Find<TextBox>(form, "txtPath");
 					txtPath.Text = typed;
@@ -255,6 +258,8 @@ namespace ValvoZa.Mind.Tests
 					Find<Button>(form, "btnRemoveUser").PerformClick();
 					lstUser.Items.Cast<ListViewItem>().Single(i => i.Text == unsigned).Selected = true;
 					Raise(lstUser, "OnKeyUp", new KeyEventArgs(Keys.Delete));
+					lstUser.Items.Cast<ListViewItem>().Single(i => i.Text == corrupt).Selected = true;
+					Find<Button>(form, "btnRemoveUser").PerformClick();
 					Assert.Equal(new[] { typed }, Texts(lstUser));
 
 					Find<Button>(form, "btnOK").PerformClick();
@@ -265,6 +270,7 @@ namespace ValvoZa.Mind.Tests
 			{
 				ModuleConfiguration.SetLicenseFiles(before, null);
 				File.Delete(unsigned);
+				File.Delete(corrupt);
 			}
 		}
 
@@ -356,8 +362,8 @@ namespace ValvoZa.Mind.Tests
 				display.ProcessError += (s, e) => error = e.Exception;
 
 				display.ExecuteProcess("/bin/sh", "-c \"echo out; echo err 1>&2; exit 3\"", null);
-				WaitFor(() => display.IsFinished);
-				Assert.Equal(1, finished);
+				WaitFor(() => finished == 1);
+				Assert.True(display.IsFinished);
 				Assert.Equal(3, display.ExitCode);
 				Assert.False(display.HasErrors);
 				var rtf = Find<RichTextBox>(display, "rtfOutput");
@@ -366,8 +372,8 @@ namespace ValvoZa.Mind.Tests
 				Assert.Equal(Color.Blue.ToArgb(), rtf.SelectionColor.ToArgb());
 
 				display.ExecuteProcess("/no/such/program", null, null);
-				WaitFor(() => display.IsFinished);
-				Assert.Equal(2, finished);
+				WaitFor(() => finished == 2);
+				Assert.True(display.IsFinished);
 				Assert.True(display.HasErrors);
 				Assert.NotNull(error);
 			}

@@ -58,6 +58,12 @@ namespace ValvoZa.Mind.Forms
 			// Evaluated once, so rights gained later need a restart; btnElevate provides it.
 			CanSaveMachinePath = Functions.HasAdministrativeRights();
 
+			// A null argument falls back to the module-wide check function; if that is also null,
+			// testing is disabled and server items get no icon. Set before the stored URLs are
+			// added, so they get their icon.
+			this.funcCheckLicenseServers = funcCheckLicenseServers ?? ModuleConfiguration.CheckLicenseServersFunction;
+			CanTestServer = this.funcCheckLicenseServers != null;
+
 			foreach (var sFile in ModuleConfiguration.GetLicenseFilesForUser())
 			{
 				AddPath(sFile, lstUser);
@@ -88,10 +94,6 @@ namespace ValvoZa.Mind.Forms
 				Win32NativeMethods.ShowElevationIcon(btnElevate, true);
 			}
 
-			// A null argument falls back to the module-wide check function; if that is also null,
-			// testing is disabled and server items get no icon.
-			this.funcCheckLicenseServers = funcCheckLicenseServers ?? ModuleConfiguration.CheckLicenseServersFunction;
-			CanTestServer = this.funcCheckLicenseServers != null;
 			btnTestServer.Enabled = CanTestServer;
 		}
 
@@ -108,23 +110,30 @@ namespace ValvoZa.Mind.Forms
 				// applying 2, applying 3. A missing file keeps the initial value 0.
 				if (File.Exists(sFile))
 				{
-					// Set before reading so that an exception from ReadFromStream leaves the item
-					// marked as broken; the exception itself still propagates to the caller.
+					// Set before reading so that a file that can't be opened or read is listed as
+					// broken.
 					imageIndex = ICON_BROKEN;
 
-					using (FileStream stream = File.OpenRead(sFile))
+					try
 					{
-						var licenseFile = LicenseFile.ReadFromStream(stream, Resources.publickey);
-
-						if (licenseFile != null)
+						using (FileStream stream = File.OpenRead(sFile))
 						{
-							imageIndex = ICON_UNKNOWN;
+							var licenseFile = LicenseFile.ReadFromStream(stream, Resources.publickey);
 
-							if (licenseFile.Applies)
+							if (licenseFile != null)
 							{
-								imageIndex = ICON_VALID;
+								imageIndex = ICON_UNKNOWN;
+
+								if (licenseFile.Applies)
+								{
+									imageIndex = ICON_VALID;
+								}
 							}
 						}
+					}
+					catch (Exception)
+					{
+						// listed as broken
 					}
 				}
 
@@ -220,8 +229,8 @@ namespace ValvoZa.Mind.Forms
 		{
 			try
 			{
-				// Only a non-empty path is added; the box is cleared only after a successful add,
-				// so a failed read keeps the text for correction.
+				// Only a non-empty path is added, then the box is cleared; a file that can't be
+				// read is listed as broken.
 				if (txtPath.Text.Length > 0)
 				{
 					AddPath(txtPath.Text, view);

@@ -202,16 +202,14 @@ namespace ValvoZa.Mind.Forms {
                 }
                 sb.AppendLine(ErrorForm.LINE_SEPARATOR);
 
-                // in other thread to avoid blocking if clipbord is occupied
+                // in other thread to avoid blocking if clipbord is occupied; a failure is shown
+                // here on the form's thread after Join
+                Exception copyError = null;
                 Thread t = new Thread(() => {
                     try {
                         Clipboard.SetText(sb.ToString());
                     } catch(Exception ex) {
-                        SystemSounds.Beep.Play();
-                        this.btnCopy.BackColor = Color.DarkRed;
-                        this.tmrFlash.Start();
-                        this.lblMessage.Text = ex.Message + ex.StackTrace;
-                        this.LayoutMessage();
+                        copyError = ex;
                     }
                 });
                 // Clipboard access needs a single-threaded apartment, and the apartment must be
@@ -219,11 +217,17 @@ namespace ValvoZa.Mind.Forms {
                 t.SetApartmentState(ApartmentState.STA);
                 t.Start();
                 // Join makes the click handler wait for the copy thread to finish before flashing
-                // the button.
+                // the button: red with the error's text when the copy failed, else orange.
                 t.Join();
 
                 SystemSounds.Beep.Play();
-                this.btnCopy.BackColor = Color.Orange;
+                if (copyError != null) {
+                    this.btnCopy.BackColor = Color.DarkRed;
+                    this.lblMessage.Text = copyError.Message + copyError.StackTrace;
+                    this.LayoutMessage();
+                } else {
+                    this.btnCopy.BackColor = Color.Orange;
+                }
                 this.tmrFlash.Start();
             } catch (Exception) {
                 // ignore all

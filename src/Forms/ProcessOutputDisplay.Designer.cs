@@ -294,6 +294,9 @@ namespace ValvoZa.Mind.Forms
 			this.HasErrors = false;
 			this.IsFinished = false;
 
+			// The previous run's process and its pipes are released first.
+			if (this.pProcess != null)
+				this.pProcess.Dispose();
 			this.pProcess = new System.Diagnostics.Process();
 			this.pProcess.StartInfo.FileName = FileName;
 			if (!string.IsNullOrEmpty(Arguments))
@@ -336,8 +339,8 @@ namespace ValvoZa.Mind.Forms
 				this.InvokeErrorEvent(ex);
 			}
 
-			this.InvokeFinishedEvent();
 			this.IsFinished = true;
+			this.InvokeFinishedEvent();
 		}
 
 		private void ReadTextToDelegate(object o)
