@@ -551,10 +551,11 @@ namespace ValvoZa.Mind.Conditions
 			for (int i = resultTokens.Count - 1; i >= 0; i--)
 			{
 				int operandPrevious = PreviousElement(resultTokens, i);
+				// Binary and prefix operators to the left have not taken their operands yet, so one
+				// standing there is still waiting.
 				if (resultTokens[i] is ArithmeticOperator sign && (sign.Operator == "+" || sign.Operator == "-")
-					&& sign.Argument1 == null && (signsAfterComma.Contains(sign) || operandPrevious >= 0
-					&& (resultTokens[operandPrevious] is BinaryOperator pb && pb.Argument1 == null
-						|| resultTokens[operandPrevious] is UnaryOperator pu && pu.IsPrefix && pu.Argument == null)))
+					&& (signsAfterComma.Contains(sign) || operandPrevious >= 0 && (resultTokens[operandPrevious] is BinaryOperator
+						|| resultTokens[operandPrevious] is UnaryOperator pu && pu.IsPrefix)))
 				{
 					int operandNext = NextElement(resultTokens, i);
 					if (operandNext > 0)
