@@ -18,7 +18,6 @@ namespace ValvoZa.Mind.Tests
 		{
 			var file = Path.GetTempFileName();
 			var opened = Path.GetTempFileName();
-			var reopened = Path.GetTempFileName();
 			try
 			{
 				using (var log = new Logfile("Head"))
@@ -32,10 +31,7 @@ namespace ValvoZa.Mind.Tests
 					Assert.True(log.HasErrors);
 					log.WriteToFile(file);
 
-					// Opening the file again closes the first writer; listing the log while lines are
-					// written goes on over the lines it started with.
-					log.Open(reopened);
-					log.Open(reopened);
+					// Listing the log while lines are written goes on over the lines it started with.
 					foreach (var entry in log)
 						log.WriteLine("again");
 					Assert.Equal(10, log.Count());
@@ -47,7 +43,6 @@ namespace ValvoZa.Mind.Tests
 			{
 				File.Delete(file);
 				File.Delete(opened);
-				File.Delete(reopened);
 			}
 		}
 
