@@ -177,14 +177,9 @@ namespace ValvoZa.Mind {
 		}
 
 		private void Dispose(bool bDisposing) {
-			if (bDisposing) {
-				lock (this) {
-					if (this.tw != null) {
-						this.tw.Dispose();
-						this.tw = null;
-					}
-				}
-			}
+			// Close takes the lock, so a line being written is finished first.
+			if (bDisposing)
+				this.Close();
 		}
 
 		#endregion

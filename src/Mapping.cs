@@ -138,10 +138,7 @@ namespace ValvoZa.Mind {
 		#region ICollection Members
 
 		public void Add(KeyValuePair<T, U> item) {
-			if (this.dReverse.ContainsKey(item.Value))
-				throw new ArgumentException("The value is already mapped.", "item");
-			this.dForward.Add(item.Key, item.Value);
-			this.dReverse.Add(item.Value, item.Key);
+			this.Add(item.Key, item.Value);
 		}
 
 		public void Clear() {
