@@ -31,7 +31,7 @@ namespace ValvoZa.Mind.Forms {
             this.InitializeComponent();
             this.pic.Image = SystemIcons.Error.ToBitmap();
             this.toolTip1.SetToolTip(this.btnCopy, Properties.Resources.tooltipCopyToClipboard);
-            this.tmrFlash.Tick += this.t_Tick;
+            this.tmrFlash.Tick += this.tmrFlash_Tick;
             // One tick of 100 ms is the whole flash, because the first tick stops the timer.
             this.tmrFlash.Interval = 100;
             this.Load += this.ErrorForm_Load;
@@ -135,11 +135,11 @@ namespace ValvoZa.Mind.Forms {
                 // exactly the computed size.
                 this.Width = this.Width - this.ClientSize.Width + width;
                 this.Height = this.Height - this.ClientSize.Height + height;
-                this.btnOK.Top = (int)(height - ErrorForm.BottomSpacer - this.btnOK.Height);
+                this.btnOK.Top = height - ErrorForm.BottomSpacer - this.btnOK.Height;
                 this.btnCopy.Top = this.btnOK.Top;
                 // OK is centred horizontally, and Copy sits to its left, separated by its right
                 // margin.
-                this.btnOK.Left = (int)(width - this.btnOK.Width) / 2;
+                this.btnOK.Left = (width - this.btnOK.Width) / 2;
                 this.btnCopy.Left = this.btnOK.Left - this.btnCopy.Width - this.btnCopy.Margin.Right;
 
                 // Center form on screen
@@ -152,7 +152,7 @@ namespace ValvoZa.Mind.Forms {
                 // ignore any errors
             }
         }
-        private void t_Tick(object sender, EventArgs e) {
+        private void tmrFlash_Tick(object sender, EventArgs e) {
             try {
                 // Stopped first so the colour is restored only once per click.
                 this.tmrFlash.Stop();
