@@ -112,7 +112,7 @@ namespace ValvoZa.Mind.Forms {
             this.Controls.Add(this.pnlFooter);
             this.Name = "LogViewerForm";
             this.ShowInTaskbar = false;
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LogAusgabeForm_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LogViewerForm_FormClosing);
             this.pnlFooter.ResumeLayout(false);
             this.pnlLog.ResumeLayout(false);
             this.mnuRTF.ResumeLayout(false);

@@ -115,7 +115,7 @@ namespace ValvoZa.Mind.Forms {
             this.mnuCopy.Enabled = (this.rtfLog.SelectionLength > 0);
         }
 
-        private void LogAusgabeForm_FormClosing(object sender, FormClosingEventArgs e) {
+        private void LogViewerForm_FormClosing(object sender, FormClosingEventArgs e) {
             this.rtfLog.Clear();
         }
 
