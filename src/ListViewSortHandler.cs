@@ -102,7 +102,7 @@ namespace ValvoZa.Mind {
 			// Attaching null only detaches.
 			if (this.lv != null) {
 				this.lv.Disposed += this.lv_Disposed;
-				this.lv.ColumnClick += this.Lv_ColumnClick;
+				this.lv.ColumnClick += this.lv_ColumnClick;
 
 				this.GetOrCreateListViewSorter();
 			}
@@ -125,7 +125,7 @@ namespace ValvoZa.Mind {
 		public void Detach() {
 			if (this.lv != null) {
 				this.lv.Disposed -= this.lv_Disposed;
-				this.lv.ColumnClick -= this.Lv_ColumnClick;
+				this.lv.ColumnClick -= this.lv_ColumnClick;
 				this.lv = null;
 			}
 		}
@@ -134,7 +134,7 @@ namespace ValvoZa.Mind {
 			this.Detach();
 		}
 
-		private void Lv_ColumnClick(object sender, ColumnClickEventArgs e) {
+		private void lv_ColumnClick(object sender, ColumnClickEventArgs e) {
 			ListViewSorter sorter = this.GetOrCreateListViewSorter();
 
 			// Clicking the current column toggles the order; clicking another column starts it
