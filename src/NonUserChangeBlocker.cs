@@ -30,14 +30,14 @@ namespace ValvoZa.Mind {
 		/// Use with using so the matching End always runs, even when an exception is thrown.
 		/// </summary>
 		public IDisposable NonUserChange() {
-			return new UseUserChangeHandler(this);
+			return new NonUserChangeHandler(this);
 		}
 
-		private class UseUserChangeHandler : IDisposable {
+		private class NonUserChangeHandler : IDisposable {
 			private readonly NonUserChangeBlocker parent;
 			private bool disposed;
 
-			public UseUserChangeHandler(NonUserChangeBlocker parent) {
+			public NonUserChangeHandler(NonUserChangeBlocker parent) {
 				this.parent = parent;
 				parent.BeginNonUserChange();
 			}
