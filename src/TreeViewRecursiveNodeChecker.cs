@@ -9,7 +9,7 @@ namespace ValvoZa.Mind {
 	[Description("Handler allowing the user to check all sub nodes in a tree view by checking their parent node.")]
     public class TreeViewRecursiveNodeChecker : Component {
         /// <summary>
-        /// This constant is not read anywhere; the property below decides the behaviour.
+        /// Default of UncheckParentIfChildIsUnchecked.
         /// </summary>
         private const bool UNCHECK_PARENT_IF_CHILD_IS_UNCHECKED = false;
         private readonly NonUserChangeBlocker userChange = new NonUserChangeBlocker();
@@ -26,7 +26,7 @@ namespace ValvoZa.Mind {
         /// If set to true unchecking a checkbox will also uncheck all parent nodes. Default is false.
         /// </summary>
         [Description("Uncheck the parent node if a child of it gets unchecked.")]
-        [DefaultValue(false)]
+        [DefaultValue(UNCHECK_PARENT_IF_CHILD_IS_UNCHECKED)]
         public bool UncheckParentIfChildIsUnchecked { get; set; }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace ValvoZa.Mind {
         #endregion
 
         public TreeViewRecursiveNodeChecker() {
-            UncheckParentIfChildIsUnchecked = false;
+            UncheckParentIfChildIsUnchecked = UNCHECK_PARENT_IF_CHILD_IS_UNCHECKED;
         }
 
         public TreeViewRecursiveNodeChecker(IContainer container) :
