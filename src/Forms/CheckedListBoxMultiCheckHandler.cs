@@ -101,18 +101,18 @@ namespace ValvoZa.Mind.Forms
 				if (curIndex < this.lastIndex)
 				{
 					// E.g. anchor 2, click 6 fills 2 to 5; click 1 with anchor 5 fills 2 to 5.
-					start			= Math.Min(this.chk.Items.Count, this.lastIndex + 1);
-					end				= curIndex + 1;
+					end				= Math.Min(this.chk.Items.Count, this.lastIndex + 1);
+					start			= curIndex + 1;
 				}
 				else if (curIndex > this.lastIndex)
 				{
-					start			= curIndex;
-					end				= this.lastIndex;
+					end				= curIndex;
+					start			= this.lastIndex;
 				}
 				else
 					return;
 
-				for (Int32 i = end; i < start; i++)
+				for (Int32 i = start; i < end; i++)
 					this.chk.SetItemCheckState(i, e.NewValue);
 			}
 		}
