@@ -109,11 +109,10 @@ namespace ValvoZa.Mind.Forms
 			var b = nodes;
 			TreeNode n = null;
 
-			foreach (var susn in sNames) {
-				string sCurrMatch = susn;
+			foreach (var sName in sNames) {
 				// The first sibling with a matching name wins; a missing segment ends the lookup
 				// with null.
-				n = b.Cast<TreeNode>().Where(node => GetNodeName(node) == sCurrMatch).FirstOrDefault();
+				n = b.Cast<TreeNode>().Where(node => GetNodeName(node) == sName).FirstOrDefault();
 				if (n == null) {
 					// wrong nodes in collection
 					return null;
@@ -135,20 +134,20 @@ namespace ValvoZa.Mind.Forms
 
 		private void RestoreState(TreeNodeCollection nodes, string basePath)
 		{
-			foreach (TreeNode tv in nodes) {
-				var expState = tv.IsExpanded;
+			foreach (TreeNode tn in nodes) {
+				var expState = tn.IsExpanded;
 				// Nodes with no saved entry keep their current state, but their children are still
 				// visited.
-				if (this.NodePathExpandedState.TryGetValue(basePath + GetNodeName(tv), out expState)) {
-					if (tv.IsExpanded != expState) {
+				if (this.NodePathExpandedState.TryGetValue(basePath + GetNodeName(tn), out expState)) {
+					if (tn.IsExpanded != expState) {
 						if (expState) {
-							tv.Expand();
+							tn.Expand();
 						} else {
-							tv.Collapse();
+							tn.Collapse();
 						}
 					}
 				}
-				this.RestoreState(tv.Nodes, basePath + GetNodeName(tv) + NPS);
+				this.RestoreState(tn.Nodes, basePath + GetNodeName(tn) + NPS);
 			}
 		}
 
