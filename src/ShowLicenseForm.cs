@@ -40,12 +40,12 @@ namespace ValvoZa.Mind {
 		}
 
 		private static TreeNode CreateLicenseNode(LicenseType license, bool baseApplies) {
-			string sVersion = ((license.Application ?? String.Empty) + (String.IsNullOrEmpty(license.Module) ? "" : " " + license.Module));
+			string sApplicationAndModule = ((license.Application ?? String.Empty) + (String.IsNullOrEmpty(license.Module) ? "" : " " + license.Module));
 			// A negative count means unlimited users.
 			string sMaxUser = license.Count >= 0 ? license.Count.ToString() : Properties.Resources.captionUnlimited;
 			// Produces, for example, "App Module 2 x 5", or only "App 2 x 5" when the module is
 			// empty.
-			string sLicenseText = String.Format(CultureInfo.CurrentCulture, "{0} {1} x {2}", sVersion, license.Version, sMaxUser);
+			string sLicenseText = String.Format(CultureInfo.CurrentCulture, "{0} {1} x {2}", sApplicationAndModule, license.Version, sMaxUser);
 
 			return CreateLockableNode(license, sLicenseText, baseApplies);
 		}
