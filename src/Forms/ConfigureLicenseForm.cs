@@ -105,7 +105,7 @@ namespace ValvoZa.Mind.Forms
 			// with different casing is listed twice.
 			if (!view.Items.Cast<ListViewItem>().Where(i => i.Text == sFile).Any())
 			{
-				int imageIndex = 0;
+				int imageIndex = ICON_INVALID_OR_MISSING;
 				// Icon rules: missing file 0, unreadable or unverifiable file 1, verified but not
 				// applying 2, applying 3. A missing file keeps the initial value 0.
 				if (File.Exists(sFile))
@@ -478,8 +478,8 @@ namespace ValvoZa.Mind.Forms
 					diag.FilterIndex = 1;
 					// ComputerName is treated as a sequence, and its first element names the file;
 					// an empty sequence gives "LicenseInfo-.xml".
-					string cpu_id = licinfo.ComputerName.FirstOrDefault();
-					diag.FileName = "LicenseInfo-" + cpu_id + ".xml";
+					string computerName = licinfo.ComputerName.FirstOrDefault();
+					diag.FileName = "LicenseInfo-" + computerName + ".xml";
 
 					if (diag.ShowDialog() == DialogResult.OK)
 					{
