@@ -529,9 +529,9 @@ namespace ValvoZa.Mind.Conditions
 						Term arg = resultTokens[nextElement];
 						resultTokens[nextElement] = null;
 
-						if (arg is BracketOperator ssp)
+						if (arg is BracketOperator bracket)
 						{
-							lo.Arguments.AddRange(ssp.Arguments);
+							lo.Arguments.AddRange(bracket.Arguments);
 						}
 						else
 						{
