@@ -34,7 +34,7 @@ namespace ValvoZa.Mind.Forms
 
 		#endregion «Data members»
 
-		#region «Конструкторы»
+		#region «Constructors»
 
 		public ConfigureLicenseForm()
 			: this(null)
@@ -97,7 +97,7 @@ namespace ValvoZa.Mind.Forms
 			btnTestServer.Enabled = CanTestServer;
 		}
 
-		#endregion «Конструкторы»
+		#endregion «Constructors»
 
 		private static void AddPath(string sFile, ListView view)
 		{
