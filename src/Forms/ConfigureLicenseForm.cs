@@ -372,8 +372,7 @@ namespace ValvoZa.Mind.Forms
 
 				try
 				{
-					// ReSharper disable once UnusedVariable
-					var process = Process.Start(p); // Start the new process
+					Process.Start(p); // Start the new process
 					Application.Exit(); // Close this one after successful elevation
 				}
 				catch (System.ComponentModel.Win32Exception exc)
